@@ -1,4 +1,4 @@
-// Stand-in for OccultWatcher's add-in SDK: only the types and members that the add-in and the example host use.
+// Stand-in for OccultWatcher's add-in SDK: only what the add-in and the example host use.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
