@@ -57,7 +57,7 @@ namespace OccultWatcher.HostExample
                 PropertyInfo property = typeof(Event).GetProperty(pair[0]);
                 if (pair.Length < 2 || property == null || !property.CanWrite)
                 {
-                    Console.WriteLine("Usage: HostExample.exe <add-in dll> [EventProperty=Value ...]");
+                    Console.WriteLine("Usage: HostExample.exe <add-in dll> [Name=Value ...]");
                     return 1;
                 }
                 property.SetValue(evt, Convert.ChangeType(pair[1], property.PropertyType, CultureInfo.InvariantCulture));

@@ -13,7 +13,7 @@ namespace OccultWatcher.DvtiCamControl.Tests
     public class DvtiCamControlTests
     {
         private readonly IOWAddin m_addin = new DvtiCamControl();
-        private readonly Event m_event = new Event { AsteroidName = "2004 MN4/Apophis", EventTime = new DateTime(2027, 1, 5, 21, 40, 10), ErrorInTimeInSec = 1, MaxDuration = 2, StarMv = 3, CombinedMagnitude = 4, MagnitudeDrop = 5, StarRAHours = 6, StarDEDeg = 7, AsteroidDiameter = 8 };
+        private readonly Event m_event = new Event { AsteroidName = "2004 MN4/Apophis", EventTime = new DateTime(2027, 1, 5), ErrorInTimeInSec = 1, MaxDuration = 2, StarMv = 3, CombinedMagnitude = 4, MagnitudeDrop = 5, StarRAHours = 6, StarDEDeg = 7, AsteroidDiameter = 8 };
 
         public DvtiCamControlTests()
         {

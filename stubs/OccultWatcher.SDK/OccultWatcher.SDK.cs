@@ -1,4 +1,4 @@
-// Stand-in for OccultWatcher's add-in SDK: only what the add-in and the example host use.
+// Stand-in for OccultWatcher's add-in SDK: only what the add-in and example use.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
