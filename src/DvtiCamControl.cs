@@ -62,15 +62,14 @@ namespace OccultWatcher.DvtiCamControl
             {
                 var evtData = astEvent as IOWLocalEventData;
                 var evtData2 = astEvent as IOWLocalEventData2;
-                var astEvent1 = astEvent as IOWAsteroidEvent;
                 var astEvent2 = astEvent as IOWAsteroidEvent2;
                 var astEvent5 = astEvent as IOWAsteroidEvent5;
 
-                if(null!=evtData && null!=evtData2 && null!=astEvent1 && null!=astEvent2 && null!=astEvent5)
+                if(null!=evtData && null!=evtData2 && null!=astEvent2 && null!=astEvent5)
                 {
                     DvtiOwEventInfo owEventInfo = new DvtiOwEventInfo();
-                    owEventInfo.AsteroidName = astEvent1.AsteroidName.Replace("/", "_slash_");
-                    owEventInfo.StarName = astEvent1.StarName;
+                    owEventInfo.AsteroidName = astEvent.AsteroidName.Replace("/", "_slash_");
+                    owEventInfo.StarName = astEvent.StarName;
                     owEventInfo.EventTime = evtData.EventTime.Ticks;
                     owEventInfo.Probability = evtData2.Probability;
                     owEventInfo.ErrorInTimeSec = astEvent2.Occelmnt.ErrorInTimeInSec;
@@ -84,12 +83,12 @@ namespace OccultWatcher.DvtiCamControl
                     owEventInfo.EventInfoVersion = 2;
                     owEventInfo.FeedName = astEvent2.FeedName;
                     owEventInfo.AsteroidDiameter = astEvent2.Occelmnt.AsteroidDiameter;
-                    owEventInfo.MoonDistance = astEvent1.MoonDistance;
-                    owEventInfo.MoonSunLit = astEvent1.MoonSunLit;
+                    owEventInfo.MoonDistance = astEvent.MoonDistance;
+                    owEventInfo.MoonSunLit = astEvent.MoonSunLit;
                     owEventInfo.MoonAltitude = evtData2.MoonAltitude;
                     owEventInfo.StarAzimut = evtData.StarAzimuth;
                     owEventInfo.StarAltitude = evtData.StarAltitude;
-                    owEventInfo.StarConstellation = astEvent1.Constellation;
+                    owEventInfo.StarConstellation = astEvent.Constellation;
                     owEventInfo.DistanceFromCenterLine = evtData.CenterDistance;
                     owEventInfo.PathNDistance = evtData.PathNDistance;
                     owEventInfo.PathSDistance = evtData.PathSDistance;
